@@ -72,7 +72,7 @@ namespace UnityEngine
 		static float Degrees(double radians)
 		{
 			float d = (float)System.Math.Round(radians * 180 / System.Math.PI % 360, 4);
-			return d < 0 ? d + 360 : d == 360 ? 0 : d;
+			return d < 0 ? d + 360 : d == 360 ? 0 : d + 0;
 		}
 
 		internal Quaternion inverse { get { return new Quaternion(-x, -y, -z, w); } }
