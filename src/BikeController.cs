@@ -27,6 +27,7 @@ public class BikeController : MonoBehaviour
 	public Transform suspensionFront_down;
 	private int normalFrontSuspSpring;
 	private int normalRearSuspSpring;
+	private int sprWeakness;
 	private float baseDistance;
 	private float tempMaxWheelAngle;
 
@@ -86,6 +87,7 @@ public class BikeController : MonoBehaviour
 		// methods return to. The cast to int truncates any fractional part.
 		normalRearSuspSpring = (int)coll_rearWheel.suspensionSpring.spring;
 		normalFrontSuspSpring = (int)coll_frontWheel.suspensionSpring.spring;
+		sprWeakness = normalFrontSuspSpring;
 
 		// This is the wheelbase along local z. The weight-shift formulas below use it, so a longer
 		// bike shifts its centre of mass less.
@@ -190,7 +192,7 @@ public class BikeController : MonoBehaviour
 
 			if (ESP == false) {
 				//shift weight to back
-				CoM.localPosition = new Vector3 (CoM.localPosition.z, CoM.localPosition.y, -(2f-((baseDistance)/1.4f)) + tmpMassShift);
+				CoM.localPosition = new Vector3 (CoM.localPosition.x, CoM.localPosition.y, -(2f-((baseDistance)/1.4f)) + tmpMassShift);
 
 				//shift weight down accelerating
 				float cPower = bikeSpeed / 3 / 100;
@@ -236,12 +238,12 @@ public class BikeController : MonoBehaviour
 
 
 		//BRAKE FRONT WHEEL
-		int sprWeakness = 0;
 		// The front brake works only while the front wheel touches ground. Braking in the air
 		// falls through to the stop controls further down.
 		if (crashed==false && outsideControls.Vertical < 0 && !isFrontWheelInAir) {
 			coll_frontWheel.brakeTorque = frontBrakePower*-outsideControls.Vertical;
 			coll_rearWheel.motorTorque = 0f;
+			sprWeakness = normalFrontSuspSpring;
 
 			if (ESP == false) {
 				//shift CoM
@@ -252,7 +254,7 @@ public class BikeController : MonoBehaviour
 					
 					Vector3 tmpBC = CoM.localPosition;
 					// Each step while braking raises the CoM and moves it forward. It is then
-					// clamped at -0.1 in y, and z is limited against 0.2 + mass/1100.
+					// clamped at -0.1 in y, and z is limited to 0.2 + mass/1100.
 					tmpBC.y += frontBrakePower / 200000 + tmpMassShift / 50 - decBrake;
 					tmpBC.z += .05f;
 					CoM.localPosition = tmpBC;
@@ -271,9 +273,7 @@ public class BikeController : MonoBehaviour
 				}
 				
 				if (CoM.localPosition.z >= .2f + m_body.mass / 1100) {
-					// The z limit check writes the limit into y rather than z. The y clamp above
-					// also runs first, so the order of these two checks decides the final height.
-					CoM.localPosition = new Vector3 (CoM.localPosition.x, .2f + m_body.mass / 1100, CoM.localPosition.z);
+					CoM.localPosition = new Vector3 (CoM.localPosition.x, CoM.localPosition.y, .2f + m_body.mass / 1100);
 				}
 
 				//FRONT SUSP WEAKNESS
@@ -594,9 +594,8 @@ public class BikeController : MonoBehaviour
 		// physics step until it reaches the normal value.
 		if (forgeBlocked) {
 			JointSpring jSpring = coll_frontWheel.suspensionSpring;
-			// sprWeakness is always zero when this is called from FixedUpdate, because it is only
-			// assigned inside the braking branch. So the front spring drops to 0 on release and
-			// then recovers 500 per step.
+			// sprWeakness is the spring computed while braking, the normal one when nothing
+			// softened it.
 			jSpring.spring = sprWeakness;
 			coll_frontWheel.suspensionSpring = jSpring;
 			forgeBlocked = false;
@@ -613,12 +612,11 @@ public class BikeController : MonoBehaviour
 
 	public void resetbike(){
 		crashed = false;
-		// Both branches reset to the same fixed start pose, so bpos and rndR have no effect here.
 		int rndR = Random.Range(0,4);
 
 		if (bpos) {
-			transform.position = new Vector3 (158, 1f, 65);
-			transform.rotation = Quaternion.Euler(0,180f,0);
+			transform.position = bikepos [rndR].transform.position;
+			transform.rotation = bikepos [rndR].transform.rotation;
 		}
 		else {
 			transform.position = new Vector3 (158, 1f, 65);
