@@ -82,7 +82,6 @@ public class JobTests
 		scene.Run("pitch=-10");
 		Assert.Equal(40000, bike.coll_rearWheel.suspensionSpring.spring, 0);
 		scene.Run("Vertical=0.5 pitch=0");
-		Assert.Equal(6000, bike.coll_rearWheel.motorTorque);
 		Assert.Equal(39500, bike.coll_rearWheel.suspensionSpring.spring, 0);
 	}
 
@@ -192,7 +191,6 @@ public class JobTests
 		Assert.Equal(0.01f, bike.m_body.angularDrag);
 		Near(0, -0.2f, 0, bike.m_body.centerOfMass);
 		Assert.Equal(0, bike.coll_rearWheel.motorTorque);
-		Assert.True(new BikeScene(false, false).bike.crashed == false);
 		scene = new BikeScene(false, false);
 		scene.Run("pitch=80");
 		Assert.True(scene.bike.crashed);

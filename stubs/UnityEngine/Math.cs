@@ -68,7 +68,7 @@ namespace UnityEngine
 			set { this = Euler(value.x, value.y, value.z); }
 		}
 
-		// Radians to degrees in 0..360.
+		// Radians to degrees in 0..360, with no negative zero.
 		static float Degrees(double radians)
 		{
 			float d = (float)System.Math.Round(radians * 180 / System.Math.PI % 360, 4);
