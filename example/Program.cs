@@ -28,6 +28,8 @@ public class BikeScene
 		bike = body.AddComponent<BikeController>();
 		bike.bpos = bpos;
 		bike.GearRatio = new float[] { 4, 3, 2.2f, 1.6f, 1.2f };
+		bike.MaxEngineRPM = 3000;
+		bike.MinEngineRPM = 1000;
 		bike.EngineRedline = 3500;
 		bike.airRes = 1;
 		bike.normalCoM = -0.4f;
