@@ -5,7 +5,7 @@ public class BikeController : MonoBehaviour
 	public bool bpos;
 	public GameObject popupcontinue;
 	private bool isFrontWheelInAir=true;
-	private bool forgeBlocked = true;
+	private bool forkBlocked = true;
     public WheelCollider coll_frontWheel;
 	public WheelCollider coll_rearWheel;
 	public GameObject meshFrontWheel;
@@ -112,23 +112,23 @@ public class BikeController : MonoBehaviour
 
 		//FAKE FRONT SUSPENSION==========
 		Quaternion rearPj = rearPendulumn.transform.localRotation;
-		Vector3 tmpGamma = rearPj.eulerAngles;
+		Vector3 rearPjAngles = rearPj.eulerAngles;
 
 		// The swing arm angle follows the rear wheel mesh height, e.g. y = 0.05 gives -8 + 5 = -3
 		// degrees.
-		tmpGamma.x = -8+meshRearWheel.transform.localPosition.y*100;
-		rearPj.eulerAngles = tmpGamma;
+		rearPjAngles.x = -8+meshRearWheel.transform.localPosition.y*100;
+		rearPj.eulerAngles = rearPjAngles;
 		rearPendulumn.transform.localRotation = rearPj;
 
-		Vector3 tmpBehavior = suspensionFront_down.transform.localPosition;
-		tmpBehavior.y = meshFrontWheel.transform.localPosition.y - .15f;
-		suspensionFront_down.transform.localPosition = tmpBehavior;
+		Vector3 forkPos = suspensionFront_down.transform.localPosition;
+		forkPos.y = meshFrontWheel.transform.localPosition.y - .15f;
+		suspensionFront_down.transform.localPosition = forkPos;
 
-		Vector3 tmpPos03 = meshFrontWheel.transform.localPosition;
+		Vector3 frontWheelPos = meshFrontWheel.transform.localPosition;
 		// The front wheel mesh is pulled back along z as the fork compresses, e.g. fork y = -0.1
 		// moves it by (0.3)/5 = 0.06.
-		tmpPos03.z = meshFrontWheel.transform.localPosition.z-((suspensionFront_down.transform.localPosition.y+.4f)/5);
-		meshFrontWheel.transform.localPosition = tmpPos03;
+		frontWheelPos.z = meshFrontWheel.transform.localPosition.z-((suspensionFront_down.transform.localPosition.y+.4f)/5);
+		meshFrontWheel.transform.localPosition = frontWheelPos;
 
 		meshFrontWheel.GetComponent<Renderer> ().material.color = Color.black;
 		meshRearWheel.GetComponent<Renderer> ().material.color = Color.black;
@@ -277,19 +277,18 @@ public class BikeController : MonoBehaviour
 				}
 
 				//FRONT SUSP WEAKNESS
-				float forgeWeakness = 0;
-				forgeWeakness = CoM.localPosition.z;
-				if (forgeWeakness>=.5)
-					forgeWeakness=.5f;
+				float forkWeakness = CoM.localPosition.z;
+				if (forkWeakness>=.5)
+					forkWeakness=.5f;
 
 				// The front spring is weakened in proportion to forward CoM shift, capped at 0.5.
 				// With spring 30000 and z 0.5 this gives 30000 - 22500 = 7500.
-				sprWeakness = (int)( normalFrontSuspSpring - normalFrontSuspSpring * 1.5f * forgeWeakness );
+				sprWeakness = (int)( normalFrontSuspSpring - normalFrontSuspSpring * 1.5f * forkWeakness );
 			}
 
 			m_body.centerOfMass = new Vector3 (CoM.localPosition.x, CoM.localPosition.y, CoM.localPosition.z);
 			meshFrontWheel.GetComponent<Renderer> ().material.color = Color.black;
-			forgeBlocked = true;
+			forkBlocked = true;
 		} else {
 			FrontSuspensionRestoration(sprWeakness);
 		}
@@ -589,16 +588,16 @@ public class BikeController : MonoBehaviour
 
 	//FRONT SUSPENSION RESTORATION
 	public void FrontSuspensionRestoration(int sprWeakness){
-		// forgeBlocked is set while the front brake is held, so the softened spring is applied
+		// forkBlocked is set while the front brake is held, so the softened spring is applied
 		// once, on the first frame after release. After that the spring climbs back by 500 per
 		// physics step until it reaches the normal value.
-		if (forgeBlocked) {
+		if (forkBlocked) {
 			JointSpring jSpring = coll_frontWheel.suspensionSpring;
 			// sprWeakness is the spring computed while braking, the normal one when nothing
 			// softened it.
 			jSpring.spring = sprWeakness;
 			coll_frontWheel.suspensionSpring = jSpring;
-			forgeBlocked = false;
+			forkBlocked = false;
 		}
 
 		if (coll_frontWheel.suspensionSpring.spring < normalFrontSuspSpring) {
