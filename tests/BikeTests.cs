@@ -1,11 +1,11 @@
-// One test a job of ../shared/JOBS.md, through the example's scene as the host joins the scripts.
+// Tests of the bike scripts, through the example's scene as the host joins them.
 // The scripts and the Unity stand-in keep statics, so the tests run one at a time.
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class BikeTests
 {
 	static void Near(float x, float y, float z, Vector3 actual)
 	{
