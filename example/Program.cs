@@ -48,7 +48,7 @@ public class BikeScene
 		bike.meshFrontWheel = bike.coll_frontWheel.transform.GetChild(0).gameObject;
 		bike.meshRearWheel = bike.coll_rearWheel.transform.GetChild(0).gameObject;
 		bike.bikepos = new GameObject[4];
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < bike.bikepos.Length; i++) {
 			bike.bikepos[i] = new GameObject("bikepos" + i);
 			bike.bikepos[i].transform.position = new Vector3(100 + 20 * i, 1, 40);
 			bike.bikepos[i].transform.rotation = Quaternion.Euler(0, 90 * i, 0);
